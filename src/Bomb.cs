@@ -134,6 +134,7 @@ public class Bomb : MonoBehaviour
         health = maxHealth;
         healthBarFill.transform.localScale = new Vector3(health / maxHealth, 1, 0);
         GetComponent<SpriteRenderer>().enabled = true;
+        GetComponent<PolygonCollider2D>().enabled = true;
 
         rb.velocity = new Vector2(0, -objManager.gm.getEnemyMovementSpeed());
     }

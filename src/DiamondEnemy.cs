@@ -129,8 +129,8 @@ public class DiamondEnemy : MonoBehaviour {
 		isAlive = true;
 		health = maxHealth;
 		healthBarFill.transform.localScale = new Vector3 (health / maxHealth, 1, 0);
-		// The collider hidden at death is not re-enabled here.
 		GetComponent<SpriteRenderer>().enabled = true;
+		GetComponent<PolygonCollider2D>().enabled = true;
 		// Speed comes from the game manager at spawn time and is not updated while moving.
 		rb.velocity = new Vector2 (0, -objManager.gm.getEnemyMovementSpeed());
 	}

@@ -120,8 +120,8 @@ public class Enemy : MonoBehaviour {
 		maxHealth = objManager.gm.currEnemyHealthMax;
 		health = objManager.gm.currEnemyHealthMax;
 		healthBarFill.transform.localScale = new Vector3 (health / maxHealth, 1, 0);
-		// The collider disabled at death is not re-enabled here.
 		GetComponent<SpriteRenderer>().enabled = true;
+		GetComponent<PolygonCollider2D>().enabled = true;
 		rb.velocity = new Vector2 (0, -objManager.gm.getEnemyMovementSpeed());
 	}
 }

@@ -68,7 +68,8 @@ public class PacmanBoss : MonoBehaviour {
             health = maxHealth;
             healthBarFill.transform.localScale = new Vector3(health / maxHealth, 1, 0);
 
-            Invoke("startFloating", 3.0f);
+            movedBack = true;
+            InvokeRepeating("decideAttack", 2, attackSpeed);
 
         }
 

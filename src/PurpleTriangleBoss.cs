@@ -40,6 +40,7 @@ public class PurpleTriangleBoss : MonoBehaviour {
 			objManager = GameObject.Find ("Object Manager").GetComponent<ObjManager> ();
 			healthBarFill.transform.parent.gameObject.SetActive (true);
 			health = maxHealth;
+			shotCount = 0;
 			healthBarFill.transform.localScale = new Vector3 (health / maxHealth, 1, 0);
 			// Any floating tween or invokes left from the previous life were cancelled in die, so
 			// floating restarts here.
@@ -106,10 +107,10 @@ public class PurpleTriangleBoss : MonoBehaviour {
 		InvokeRepeating ("startShooting", 1, shootingSpeed);
 	}
 	void shoot(){
-		// A volley is 10 shots; CancelInvoke also stops the repeating startShooting, so after one
-		// volley no further volley starts.
+		// A volley is 10 shots; only the repeating shoot is cancelled, so the next startShooting
+		// begins the next volley.
 		if (shotCount >= 10) {
-			CancelInvoke ();
+			CancelInvoke ("shoot");
 			shotCount = 0;
 			return;
 		}
@@ -119,10 +120,10 @@ public class PurpleTriangleBoss : MonoBehaviour {
 		// Force grows with distance to the player, so farther shots fly faster.
 		newBullet.GetComponent<Rigidbody2D> ().AddForce ((gm.player.gameObject.transform.position - transform.position) * 30);
 		bulletsOnScreen.Add (newBullet.gameObject);
+		shotCount++;
 	}
 	void startShooting(){
-		// shotCount is never incremented in shoot, so this stays 0 and each call adds another
-		// repeating shoot.
+		// shotCount counts the volley's shots, so a call during a volley adds no second shoot.
 		if (shotCount != 0) {
 			return;
 		}

@@ -27,6 +27,11 @@ public class UserTank
     public int nameID;
 }
 [System.Serializable]
+public class ListOfTanks
+{
+    public List<UserTank> Items;
+}
+[System.Serializable]
 public class TankFeature
 {
     public float coinMultiplier;

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MainMenu : MonoBehaviour
+{
+    public void removeMenu()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void show()
+    {
+        gameObject.SetActive(true);
+    }
+}
