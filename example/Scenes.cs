@@ -77,7 +77,7 @@ public static class Scenes
         GameObject camera = obj("Main Camera", null, true, "MainCamera");
         camera.transform.position = new Vector3(0, 0, -10);
         camera.AddComponent<Camera>();
-        CameraShake shake = camera.AddComponent<CameraShake>();
+        camera.AddComponent<CameraShake>();
 
         SoundManager sounds = obj("Sound Manager").AddComponent<SoundManager>();
         AudioSource sound(string name) => obj(name, sounds.gameObject).AddComponent<AudioSource>();
@@ -149,7 +149,9 @@ public static class Scenes
         tankObject.transform.position = new Vector3(0, -4, 0);
         SpriteRenderer tankSprite = tankObject.AddComponent<SpriteRenderer>();
         tankObject.AddComponent<PolygonCollider2D>();
-        tankObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+        Rigidbody2D tankBody = tankObject.AddComponent<Rigidbody2D>();
+        tankBody.gravityScale = 0;
+        tankBody.constraints = RigidbodyConstraints2D.FreezePositionY;
         Player player = tankObject.AddComponent<Player>();
         inspect(player, ("bullet", bullet), ("pointsText", pointsText), ("shootingSpeed", 0.25f), ("bulletSpeed", 10f));
         inspect(tankObject.AddComponent<PlayerDrag>(), ("velocity", 50f), ("gameScene", gameScene), ("dragToStartText", dragToStart));
@@ -190,9 +192,8 @@ public static class Scenes
             ("minX", -2.4f), ("maxX", 2.4f), ("spawnY", 6f));
 
         GameManager gm = obj("Game Manager").AddComponent<GameManager>();
-        inspect(gm, ("player", player), ("enemyFactyory", factory), ("sounds", sounds), ("tanks", tanks), ("cameraShake", shake),
-            ("gameScene", gameScene), ("currEnemyHealthMax", 3f), ("enemyHealthIncrease", 2f), ("enemyMovementSpeed", 1.5f),
-            ("enemySpeedIncrease", 0.25f));
+        inspect(gm, ("player", player), ("enemyFactyory", factory), ("sounds", sounds), ("tanks", tanks),
+            ("currEnemyHealthMax", 3f), ("enemyHealthIncrease", 2f), ("enemyMovementSpeed", 1.5f), ("enemySpeedIncrease", 0.25f));
         inspect(objManager, ("gm", gm), ("mainMenu", mainMenu), ("pinkDiamond", diamond("Pink Diamond", false, false)),
             ("fiveDiamond", diamond("Five Diamond", true, false)), ("tenDiamond", diamond("Ten Diamond", false, true)),
             ("magnet", body<PolygonCollider2D>("Magnet", "Magnet", 0.3f, 1)), ("pow", body<PolygonCollider2D>("Pow", "Pow", 0.3f, 1)));

@@ -10,8 +10,6 @@ public class GameManager : MonoBehaviour
     public EnemyFactory enemyFactyory;
     public SoundManager sounds;
     public Tanks tanks;
-    public CameraShake cameraShake;
-    public GameObject gameScene;
     public int kills;
     public float currEnemyHealthMax;
     public float enemyHealthIncrease;
@@ -73,8 +71,8 @@ public class GameManager : MonoBehaviour
     {
         player.startShooting = false;
         enemyFactyory.stopSpawning();
-        cameraShake.shake();
-        gameScene.SetActive(false);
+        Camera.main.GetComponent<CameraShake>().shake();
+        player.GetComponent<PlayerDrag>().gameScene.SetActive(false);
         objManager.mainMenu.GetComponent<MainMenu>().show();
         PlayerPrefs.SetInt("diamonds", currDiamondsAvail);
         PlayerPrefs.Save();

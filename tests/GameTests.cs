@@ -70,7 +70,9 @@ public class GameTests
     {
         startQuietRun();
         game.run("move 1.5 -4");
-        Assert.Equal(1.5f, gm.player.transform.position.x, 2);
+        game.run("move -1 -2");
+        Assert.Equal(-1, gm.player.transform.position.x, 3);
+        Assert.Equal(-4, gm.player.transform.position.y);
     }
 
     [Fact]
@@ -194,7 +196,7 @@ public class GameTests
         Game.play(0.1f);
         Assert.False(gm.player.startShooting);
         Assert.True(objManager.mainMenu.activeSelf && !game.gameScene.activeSelf);
-        Assert.True(gm.cameraShake.shakeDuration > 0);
+        Assert.True(Camera.main.GetComponent<CameraShake>().shakeDuration > 0);
         Assert.Equal(7, PlayerPrefs.GetInt("diamonds"));
         game.run("release");
         game.run("press 2 0");
@@ -205,7 +207,7 @@ public class GameTests
     public void TheCameraFitsTheScreenAndShakesForHalfASecond()
     {
         Assert.Equal(5.12f, Camera.main.orthographicSize, 3);
-        gm.cameraShake.shake();
+        Camera.main.GetComponent<CameraShake>().shake();
         Game.play(0.2f);
         Assert.False(Camera.main.transform.position == new Vector3(0, 0, -10));
         Game.play(0.4f);

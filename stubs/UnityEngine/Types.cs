@@ -44,12 +44,22 @@ namespace UnityEngine
         public Sprite sprite;
     }
 
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2 }
+
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float gravityScale = 1, mass = 1;
+        public RigidbodyConstraints2D constraints;
         public void AddForce(Vector2 force) => velocity = new Vector2(velocity.x + force.x / mass * Time.fixedDeltaTime, velocity.y + force.y / mass * Time.fixedDeltaTime);
-        public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
+
+        /// <summary>Moves the body, but along no frozen axis.</summary>
+        public void MovePosition(Vector2 p)
+        {
+            Vector3 now = transform.position;
+            transform.position = new Vector3((constraints & RigidbodyConstraints2D.FreezePositionX) != 0 ? now.x : p.x,
+                (constraints & RigidbodyConstraints2D.FreezePositionY) != 0 ? now.y : p.y, now.z);
+        }
     }
 
     /// <summary>In this stand-in every collider is a circle of radius about its object.</summary>
