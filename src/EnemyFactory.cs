@@ -11,7 +11,6 @@ public class EnemyFactory : MonoBehaviour
     public List<GameObject> enemiesOnScreen;
     public bool bombOnScreen;
     public bool spikesOnScreen;
-    public bool bossOnScreen;
     public GameObject enemy;
     public GameObject diamondEnemy;
     public GameObject bomb;
@@ -23,6 +22,7 @@ public class EnemyFactory : MonoBehaviour
     public float minX;
     public float maxX;
     public float spawnY;
+    bool bossOnScreen;
     int bossAtKills;
     GameManager gm;
 
