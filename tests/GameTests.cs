@@ -177,6 +177,21 @@ public class GameTests
     }
 
     [Fact]
+    public void TheFactorySendsNoSecondBombOrClosingHazardWhileOneIsOnScreen()
+    {
+        factory.killsPerBoss = 1000;
+        Random.InitState(1);
+        game.run("press 0 -4");
+        gm.player.GetComponent<Collider2D>().enabled = false;
+        factory.bombOnScreen = factory.spikesOnScreen = true;
+        Game.play(60);
+        var names = new[] { "Enemies", "Hazards" }.SelectMany(p => PoolManager.Pools[p].spawned.Concat(PoolManager.Pools[p].despawned)).Select(t => t.name).ToList();
+        Assert.Contains("Enemy(Clone)", names);
+        Assert.DoesNotContain("Bomb(Clone)", names);
+        Assert.DoesNotContain("Closing Sprite(Clone)", names);
+    }
+
+    [Fact]
     public void HazardsLeaveAtTheBottom()
     {
         Transform spike = spawn("Hazards", factory.spike, 2, -9.9f);
