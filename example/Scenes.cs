@@ -68,7 +68,6 @@ public static class Scenes
     {
         nameID = nameID, sprite = new Sprite { name = "Tank " + nameID }, damage = damage, levelAvailAt = level,
         unlocked = nameID == 1, purchased = nameID == 1, purchaseCost = cost, description = description,
-        enhancements = new List<TankFeature>(),
     };
 
     /// <summary>The game scene: managers, pools, prefabs, the tank, the menus and the camera.</summary>
@@ -179,7 +178,6 @@ public static class Scenes
         menu.locked = label("Locked", upgrade, "locked", false);
         menu.purchaseText = label("Purchase", upgrade, "purchase", false);
         menu.useTankText = label("Use", upgrade, "use", true);
-        menu.purchaseCost = text("Purchase Cost");
         menu.description = text("Description");
         menu.description.SetText(tanks.tanks[0].description);
         menu.levelUnlockedAt = text("Level Unlocked At");

@@ -38,7 +38,7 @@ public class Player : MonoBehaviour
     void OnTriggerEnter2D(Collider2D col)
     {
         Diamond diamond = col.gameObject.GetComponent<Diamond>();
-        if (diamond && col.gameObject.activeInHierarchy)
+        if (diamond)
         {
             int points = diamond.fiveDiamond ? 5 : diamond.tenDiamond ? 10 : 1;
             gm.currDiamondsAvail += points;
@@ -51,7 +51,7 @@ public class Player : MonoBehaviour
             text.GetComponent<TextMeshPro>().SetText("+" + points);
             text.GetComponent<PointsText>().removeText();
         }
-        else if (col.gameObject.CompareTag("Magnet") && col.gameObject.activeInHierarchy)
+        else if (col.gameObject.CompareTag("Magnet"))
         {
             hasMagnet = true;
             gm.sounds.playMagnet();

@@ -44,7 +44,7 @@ namespace UnityEngine
         public Sprite sprite;
     }
 
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2 }
+    public enum RigidbodyConstraints2D { FreezePositionY = 2 }
 
     public class Rigidbody2D : Component
     {
@@ -53,12 +53,11 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints;
         public void AddForce(Vector2 force) => velocity = new Vector2(velocity.x + force.x / mass * Time.fixedDeltaTime, velocity.y + force.y / mass * Time.fixedDeltaTime);
 
-        /// <summary>Moves the body, but along no frozen axis.</summary>
+        /// <summary>Moves the body, but not along a frozen Y.</summary>
         public void MovePosition(Vector2 p)
         {
             Vector3 now = transform.position;
-            transform.position = new Vector3((constraints & RigidbodyConstraints2D.FreezePositionX) != 0 ? now.x : p.x,
-                (constraints & RigidbodyConstraints2D.FreezePositionY) != 0 ? now.y : p.y, now.z);
+            transform.position = new Vector3(p.x, constraints == RigidbodyConstraints2D.FreezePositionY ? now.y : p.y, now.z);
         }
     }
 
