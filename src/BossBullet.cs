@@ -14,7 +14,7 @@ public class BossBullet : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (gameObject.transform.position.y >= 10)
+        if (gameObject.transform.position.y <= -10)
         {
             PoolManager.Pools["Bullets"].Despawn(gameObject.transform);
         }

@@ -57,8 +57,8 @@ public class BossTwo : MonoBehaviour {
                 ));
 
             // Each reuse shortens the gap between volleys by 0.2 s, and the value carries over
-            // between spawns.
-            shootingSpeed -= .2f;
+            // between spawns, down to 0.2 s.
+            shootingSpeed = Mathf.Max(shootingSpeed - .2f, .2f);
 
           
             gm = GameObject.Find("Game Manager").GetComponent<GameManager>();
@@ -108,6 +108,7 @@ public class BossTwo : MonoBehaviour {
                 PoolManager.Pools["Bullets"].Despawn(bullet.transform);
             }
         }
+        bulletsOnScreen.Clear();
     }
 
     void produceDiamond()

@@ -58,8 +58,8 @@ public class PacmanBoss : MonoBehaviour {
 
             gm = GameObject.Find("Game Manager").GetComponent<GameManager>();
             // Each reuse subtracts 0.5 s from attackSpeed, and the value carries over between
-            // spawns.
-            attackSpeed -= .5f;
+            // spawns, down to 0.5 s.
+            attackSpeed = Mathf.Max(attackSpeed - .5f, .5f);
             
             gameObject.GetComponent<SpriteRenderer>().enabled = true;
             gameObject.GetComponent<BoxCollider2D>().enabled = true;

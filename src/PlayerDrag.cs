@@ -80,7 +80,7 @@ public class PlayerDrag : MonoBehaviour
             {
                 Vector3 pos = new Vector3(Input.mousePosition.x, -2.67f, screenPoint.z);
                 Vector3 position = Camera.main.ScreenToWorldPoint(pos) + offset;
-                GetComponent<Rigidbody2D>().MovePosition(position * velocity * Time.fixedDeltaTime);
+                GetComponent<Rigidbody2D>().MovePosition(Vector3.Lerp(transform.position, position, velocity * Time.fixedDeltaTime));
               
             }
         }

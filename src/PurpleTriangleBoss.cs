@@ -32,8 +32,8 @@ public class PurpleTriangleBoss : MonoBehaviour {
 		if (gm){
 			iTween.MoveTo(gameObject, iTween.Hash ("y", 2f, "time", 5));
 			// Each respawn shortens the volley interval by 0.1 seconds, e.g. 3.0 becomes 2.9 then
-			// 2.8; repeated respawns can drive it to zero or below.
-			shootingSpeed -= 0.1f;
+			// 2.8, down to 0.1 seconds.
+			shootingSpeed = Mathf.Max(shootingSpeed - 0.1f, 0.1f);
 			gm = GameObject.Find ("Game Manager").GetComponent<GameManager> ();
 			gameObject.GetComponent<SpriteRenderer> ().enabled = true;
 			gameObject.GetComponent<PolygonCollider2D>().enabled = true;
@@ -44,7 +44,7 @@ public class PurpleTriangleBoss : MonoBehaviour {
 			healthBarFill.transform.localScale = new Vector3 (health / maxHealth, 1, 0);
 			// Any floating tween or invokes left from the previous life were cancelled in die, so
 			// floating restarts here.
-			Invoke ("startFloating", 3);
+			Invoke ("startFloating", 5);
 		}
 	}
 	void Update () {
@@ -64,12 +64,13 @@ public class PurpleTriangleBoss : MonoBehaviour {
 		CancelInvoke ();
 		healthBarFill.transform.parent.gameObject.SetActive (false);
 		// Bullets already returned to the pool are inactive and are skipped to avoid a double
-		// despawn; the list itself is never cleared here and keeps growing.
+		// despawn; the list is then emptied for the next life.
 		foreach (GameObject b in bulletsOnScreen) {
 			if (b.activeInHierarchy) {
 				PoolManager.Pools["Bullets"].Despawn(b.transform);
 			}
 		}
+		bulletsOnScreen.Clear ();
 
 	}
 	void produceDiamond(){

@@ -30,8 +30,8 @@ public class YellowBoss : MonoBehaviour {
 			iTween.MoveTo(gameObject, iTween.Hash ("y", 2f, "time", 5));
 			gm = GameObject.Find ("Game Manager").GetComponent<GameManager> ();
 			// Each respawn cuts one whole second from the volley interval, e.g. 4 becomes 3 then
-			// 2; it can reach zero or below.
-			shootingSpeed -= 1;
+			// 2, down to 1 s.
+			shootingSpeed = Mathf.Max(shootingSpeed - 1, 1);
 			gameObject.GetComponent<SpriteRenderer> ().enabled = true;
 			gameObject.GetComponent<BoxCollider2D>().enabled = true;
 			objManager = GameObject.Find ("Object Manager").GetComponent<ObjManager> ();
@@ -62,6 +62,7 @@ public class YellowBoss : MonoBehaviour {
 				PoolManager.Pools["Bullets"].Despawn(b.transform);
 			}
 		}
+		bulletsOnScreen.Clear ();
 
 	}	
 	void produceDiamond(){

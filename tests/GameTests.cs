@@ -73,6 +73,10 @@ public class GameTests
         game.run("move -1 -2");
         Assert.Equal(-1, gm.player.transform.position.x, 3);
         Assert.Equal(-4, gm.player.transform.position.y);
+        gm.player.GetComponent<PlayerDrag>().velocity = 25;
+        game.run("move 1 -4");
+        game.run("wait 1");
+        Assert.Equal(1, gm.player.transform.position.x, 3);
     }
 
     [Fact]
@@ -170,7 +174,7 @@ public class GameTests
         Assert.True(gm.newLevel && gm.tanks.tanks[1].unlocked && gm.sounds.bossDie.isPlaying);
         Assert.Equal(5, gm.currEnemyHealthMax);
         Assert.Equal(30, PoolManager.Pools["Pickups"].spawned.Count + PoolManager.Pools["Pickups"].despawned.Count);
-        Assert.DoesNotContain(boss.bulletsOnScreen, b => b.activeSelf);
+        Assert.DoesNotContain(PoolManager.Pools["Bullets"].spawned, b => b.GetComponent<BossBullet>());
         Game.play(5.1f);
         Assert.False(boss.gameObject.activeSelf);
         Assert.NotEmpty(PoolManager.Pools["Enemies"].spawned.Concat(PoolManager.Pools["Hazards"].spawned));
@@ -302,19 +306,24 @@ public class GameTests
     }
 
     [Fact]
-    public void AnEnemyBackFromThePoolDiesToBulletsAgain()
+    public void EnemiesBackFromThePoolDieToBulletsAgain()
     {
-        Transform e = enemy(factory.enemy, 0, 3);
-        for (int life = 1; life <= 2; life++)
+        GameObject[] prefabs = { factory.enemy, factory.diamondEnemy, factory.bomb };
+        for (int x = -1; x <= 1; x++)
         {
-            for (int i = 0; i < 3; i++)
+            GameObject prefab = prefabs[x + 1];
+            Transform e = enemy(prefab, 2 * x, 3);
+            for (int life = 1; life <= 2; life++)
             {
-                shootAt(e);
-                Game.play(0.1f);
+                for (int i = 0; i < 5 && e.GetComponent<SpriteRenderer>().enabled; i++)
+                {
+                    shootAt(e);
+                    Game.play(0.1f);
+                }
+                Assert.False(e.GetComponent<SpriteRenderer>().enabled);
+                Game.play(2.1f);
+                Assert.Same(e, enemy(prefab, 2 * x, 3));
             }
-            Assert.Equal(life, gm.kills);
-            Game.play(2.1f);
-            Assert.Same(e, enemy(factory.enemy, 0, 3));
         }
     }
 
@@ -329,8 +338,19 @@ public class GameTests
     }
 
     [Fact]
-    public void APacmanBossBackFromThePoolChargesAgain()
+    public void BossesBackFromThePoolAttackAgain()
     {
+        Transform yellow = spawn("Bosses", factory.bosses[0], 0, 6);
+        for (int i = 0; i < 5; i++)
+        {
+            yellow.GetComponent<YellowBoss>().health = 1;
+            shootAt(yellow);
+            Game.play(5.1f);
+            Assert.Same(yellow, spawn("Bosses", factory.bosses[0], 0, 6));
+        }
+        Game.play(5);
+        Assert.NotEmpty(yellow.GetComponent<YellowBoss>().bulletsOnScreen);
+
         Transform pacman = spawn("Bosses", factory.bosses[3], 0, 6);
         Game.play(3);
         Assert.False(pacman.GetComponent<PacmanBoss>().movedBack);

@@ -93,7 +93,12 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public void Invoke(string method, float time) => Engine.invokes.Add(new Engine.Call { owner = this, method = method, at = Engine.now + time, rate = -1 });
-        public void InvokeRepeating(string method, float time, float rate) => Engine.invokes.Add(new Engine.Call { owner = this, method = method, at = Engine.now + time, rate = rate });
+        public void InvokeRepeating(string method, float time, float rate)
+        {
+            // As in Unity: a rate of 0 calls once, and any other rate up to 0.00001 is refused.
+            if (rate <= 0.00001f && rate != 0) throw new ArgumentException("Invoke repeat rate has to be larger than 0.00001F");
+            Engine.invokes.Add(new Engine.Call { owner = this, method = method, at = Engine.now + time, rate = rate == 0 ? -1 : rate });
+        }
         public void CancelInvoke() => Engine.invokes.RemoveAll(c => c.owner == this);
         public void CancelInvoke(string method) => Engine.invokes.RemoveAll(c => c.owner == this && c.method == method);
 

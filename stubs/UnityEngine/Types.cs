@@ -29,6 +29,7 @@ namespace UnityEngine
         public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public static float Distance(Vector3 a, Vector3 b) => MathF.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
     }
 
     public struct Quaternion
@@ -131,6 +132,11 @@ namespace UnityEngine
     {
         public static float time, deltaTime;
         public static float fixedDeltaTime = 0.02f;
+    }
+
+    public static class Mathf
+    {
+        public static float Max(float a, float b) => Math.Max(a, b);
     }
 
     public static class Random
