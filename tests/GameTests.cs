@@ -321,6 +321,7 @@ public class GameTests
                     Game.play(0.1f);
                 }
                 Assert.False(e.GetComponent<SpriteRenderer>().enabled);
+                if (prefab == factory.enemy) Assert.Equal(life, gm.kills);
                 Game.play(2.1f);
                 Assert.Same(e, enemy(prefab, 2 * x, 3));
             }
