@@ -190,7 +190,7 @@ public static class Scenes
             ("minX", -2.4f), ("maxX", 2.4f), ("spawnY", 6f));
 
         GameManager gm = obj("Game Manager").AddComponent<GameManager>();
-        inspect(gm, ("player", player), ("enemyFactyory", factory), ("sounds", sounds), ("tanks", tanks),
+        inspect(gm, ("player", player), ("enemyFactory", factory), ("sounds", sounds), ("tanks", tanks),
             ("currEnemyHealthMax", 3f), ("enemyHealthIncrease", 2f), ("enemyMovementSpeed", 1.5f), ("enemySpeedIncrease", 0.25f));
         inspect(objManager, ("gm", gm), ("mainMenu", mainMenu), ("pinkDiamond", diamond("Pink Diamond", false, false)),
             ("fiveDiamond", diamond("Five Diamond", true, false)), ("tenDiamond", diamond("Ten Diamond", false, true)),

@@ -60,7 +60,7 @@ public class Bomb : MonoBehaviour
                 GetComponent<SpriteRenderer>().enabled = false;
                 GetComponent<PolygonCollider2D>().enabled = false;
                 healthBarFill.transform.parent.gameObject.SetActive(false);
-                objManager.gm.enemyFactyory.bombOnScreen = false;
+                objManager.gm.enemyFactory.bombOnScreen = false;
                 litParticles.Stop(true);
                 Invoke("despawn", 2);
                 killAllEnemies();
@@ -77,9 +77,9 @@ public class Bomb : MonoBehaviour
     void killAllEnemies()
     {
         // Iterates a copy because the loop removes items from enemiesOnScreen.
-        foreach(GameObject enemy in objManager.gm.enemyFactyory.enemiesOnScreen.ToArray())
+        foreach(GameObject enemy in objManager.gm.enemyFactory.enemiesOnScreen.ToArray())
         {
-            objManager.gm.enemyFactyory.enemiesOnScreen.Remove(enemy);
+            objManager.gm.enemyFactory.enemiesOnScreen.Remove(enemy);
 
             // PinkDiamond enemies use DiamondEnemy, and every other entry must carry Enemy.
             if (enemy.CompareTag("PinkDiamond"))

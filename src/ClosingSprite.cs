@@ -14,7 +14,7 @@ public class ClosingSprite : MonoBehaviour {
 		if (gameObject.transform.position.y <= -22) {
 			PoolManager.Pools["Hazards"].Despawn (gameObject.transform);
 			// Clears the flag so another spike hazard may be spawned once this one leaves.
-			gm.enemyFactyory.spikesOnScreen = false;
+			gm.enemyFactory.spikesOnScreen = false;
 		}
 
 	}

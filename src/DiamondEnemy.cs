@@ -49,8 +49,8 @@ public class DiamondEnemy : MonoBehaviour {
 				healthBarFill.transform.parent.gameObject.SetActive (false);
 				produceDiamond ();
 				objManager.gm.sounds.playDiamondEnemyDie ();
-				if (objManager.gm.enemyFactyory.enemiesOnScreen.Contains(gameObject)){
-					objManager.gm.enemyFactyory.enemiesOnScreen.Remove(gameObject);
+				if (objManager.gm.enemyFactory.enemiesOnScreen.Contains(gameObject)){
+					objManager.gm.enemyFactory.enemiesOnScreen.Remove(gameObject);
 				}
 				// Waits 2 seconds so the death particles can play before returning to the pool.
 				Invoke("despawn",2);
@@ -94,8 +94,8 @@ public class DiamondEnemy : MonoBehaviour {
 		healthBarFill.transform.parent.gameObject.SetActive (false);
 		produceDiamond ();
 		objManager.gm.sounds.playDiamondEnemyDie ();
-		if (objManager.gm.enemyFactyory.enemiesOnScreen.Contains(gameObject)){
-			objManager.gm.enemyFactyory.enemiesOnScreen.Remove(gameObject);
+		if (objManager.gm.enemyFactory.enemiesOnScreen.Contains(gameObject)){
+			objManager.gm.enemyFactory.enemiesOnScreen.Remove(gameObject);
 		}
 		Invoke("despawn",2);
 	}
@@ -110,8 +110,8 @@ public class DiamondEnemy : MonoBehaviour {
 		// Off-screen enemies leave the pool and the on-screen list without counting as kills.
 		if (gameObject.transform.position.y <= -10) {
 			PoolManager.Pools["Enemies"].Despawn (gameObject.transform);
-			if (objManager.gm.enemyFactyory.enemiesOnScreen.Contains(gameObject)){
-				objManager.gm.enemyFactyory.enemiesOnScreen.Remove(gameObject);
+			if (objManager.gm.enemyFactory.enemiesOnScreen.Contains(gameObject)){
+				objManager.gm.enemyFactory.enemiesOnScreen.Remove(gameObject);
 			}
 		}
 	}

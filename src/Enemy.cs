@@ -31,8 +31,8 @@ public class Enemy : MonoBehaviour {
 		GetComponent<SpriteRenderer>().enabled = false;
 		GetComponent<PolygonCollider2D>().enabled = false;
 		healthBarFill.transform.parent.gameObject.SetActive (false);
-		if (objManager.gm.enemyFactyory.enemiesOnScreen.Contains(gameObject)){
-			objManager.gm.enemyFactyory.enemiesOnScreen.Remove(gameObject);
+		if (objManager.gm.enemyFactory.enemiesOnScreen.Contains(gameObject)){
+			objManager.gm.enemyFactory.enemiesOnScreen.Remove(gameObject);
 		}
 		produceDiamond ();
 		objManager.gm.sounds.playEnemyDie ();
@@ -56,8 +56,8 @@ public class Enemy : MonoBehaviour {
 				healthBarFill.transform.parent.gameObject.SetActive (false);
 				produceDiamond ();
 				objManager.gm.sounds.playEnemyDie ();
-				if (objManager.gm.enemyFactyory.enemiesOnScreen.Contains(gameObject)){
-					objManager.gm.enemyFactyory.enemiesOnScreen.Remove(gameObject);
+				if (objManager.gm.enemyFactory.enemiesOnScreen.Contains(gameObject)){
+					objManager.gm.enemyFactory.enemiesOnScreen.Remove(gameObject);
 				}
 
 				Invoke("despawn",2);
@@ -100,8 +100,8 @@ public class Enemy : MonoBehaviour {
 	void Update () {
 		if (gameObject.transform.position.y <= -10) {
 			PoolManager.Pools["Enemies"].Despawn (gameObject.transform);
-			if (objManager.gm.enemyFactyory.enemiesOnScreen.Contains(gameObject)){
-				objManager.gm.enemyFactyory.enemiesOnScreen.Remove(gameObject);
+			if (objManager.gm.enemyFactory.enemiesOnScreen.Contains(gameObject)){
+				objManager.gm.enemyFactory.enemiesOnScreen.Remove(gameObject);
 			}
 		}
 	}

@@ -7,7 +7,7 @@ using UnityEngine;
 public class GameManager : MonoBehaviour
 {
     public Player player;
-    public EnemyFactory enemyFactyory;
+    public EnemyFactory enemyFactory;
     public SoundManager sounds;
     public Tanks tanks;
     public int kills;
@@ -44,7 +44,7 @@ public class GameManager : MonoBehaviour
     {
         kills = 0;
         newLevel = false;
-        enemyFactyory.startSpawning();
+        enemyFactory.startSpawning();
     }
 
     public float getEnemyMovementSpeed()
@@ -61,7 +61,7 @@ public class GameManager : MonoBehaviour
         tanks.checkTanksToUnlock(level);
         currEnemyHealthMax += enemyHealthIncrease;
         enemyMovementSpeed += enemySpeedIncrease;
-        enemyFactyory.backToEnemies();
+        enemyFactory.backToEnemies();
     }
 
     /// <summary>
@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviour
     public void endGame()
     {
         player.startShooting = false;
-        enemyFactyory.stopSpawning();
+        enemyFactory.stopSpawning();
         Camera.main.GetComponent<CameraShake>().shake();
         player.GetComponent<PlayerDrag>().gameScene.SetActive(false);
         objManager.mainMenu.GetComponent<MainMenu>().show();

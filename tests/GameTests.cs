@@ -13,7 +13,7 @@ public class GameTests
     readonly Game game;
     GameManager gm => game.gm;
     ObjManager objManager => game.objManager;
-    EnemyFactory factory => game.gm.enemyFactyory;
+    EnemyFactory factory => game.gm.enemyFactory;
 
     public GameTests()
     {
