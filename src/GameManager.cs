@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
 
     public void bossDefeated()
     {
-        sounds.playBoosDie();
+        sounds.playBossDie();
         level++;
         PlayerPrefs.SetInt("playerLevel", level);
         newLevel = true;

@@ -43,7 +43,7 @@ public class Player : MonoBehaviour
             int points = diamond.fiveDiamond ? 5 : diamond.tenDiamond ? 10 : 1;
             gm.currDiamondsAvail += points;
             diamond.PlayParticles();
-            gm.sounds.playerPinkDiamond();
+            gm.sounds.playPinkDiamond();
             PoolManager.Pools["Pickups"].Despawn(col.gameObject.transform);
             // The points show where the diamond was, and go back to their pool.
             Transform text = PoolManager.Pools["Bullets"].Spawn(pointsText);

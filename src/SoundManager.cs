@@ -30,7 +30,7 @@ public class SoundManager : MonoBehaviour
     {
         diamondEnemyDie.Play();
     }
-    public void playBoosDie()
+    public void playBossDie()
     {
         bossDie.Play();
     }
@@ -42,7 +42,7 @@ public class SoundManager : MonoBehaviour
     {
         magnetPowerUp.Play();
     }
-    public void playerPinkDiamond()
+    public void playPinkDiamond()
     {
         pinkDiamondCollect.Play();
     }
