@@ -4,14 +4,14 @@ using PathologicalGames;
 public class Diamond : MonoBehaviour {
 	public ParticleSystem ps;
 	public GameManager gm;
-	private Rigidbody2D rgb;
+	private Rigidbody2D rb;
 	public bool fiveDiamond;
 	public bool tenDiamond;
 	// Use this for initialization
 	void Start () {
 
 		gm = GameObject.Find ("Game Manager").GetComponent<GameManager> ();
-		rgb = GetComponent<Rigidbody2D> ();
+		rb = GetComponent<Rigidbody2D> ();
 	}
 	
 	// Update is called once per frame
@@ -28,7 +28,7 @@ public class Diamond : MonoBehaviour {
 				// Pulls only within 3 units; the force grows with distance, so the pull is
 				// strongest at the edge of that radius.
 				if (Vector3.Distance (gm.player.gameObject.transform.position, transform.position) <= 3) {
-					rgb.AddForce ((gm.player.gameObject.transform.position - transform.position) * 100);
+					rb.AddForce ((gm.player.gameObject.transform.position - transform.position) * 100);
 				}
 			} 
 		} 
