@@ -17,9 +17,7 @@ public class Tanks : MonoBehaviour
         // Starts at 1, so tanks[0] keeps the unlocked value set in the inspector.
         for(int i = 1; i < tanks.Count; i++)
         {
-           int tentUnlocked = PlayerPrefs.GetInt("tank_" + tanks[i].nameID, 0);
-
-            if(tentUnlocked == 1)
+            if(PlayerPrefs.GetInt("tank_" + tanks[i].nameID, 0) == 1)
             {
                 tanks[i].unlocked = true;
             }
@@ -64,9 +62,7 @@ public class Tanks : MonoBehaviour
         // Starts at 1, so tanks[0] keeps the purchased value set in the inspector.
         for(int i = 1; i < tanks.Count; i++)
         {
-            int tentPurchased = PlayerPrefs.GetInt("tank_purchased" + tanks[i].nameID, 0);
-
-            if (tentPurchased == 1)
+            if (PlayerPrefs.GetInt("tank_purchased" + tanks[i].nameID, 0) == 1)
             {
                 tanks[i].purchased = true;
           
