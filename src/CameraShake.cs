@@ -29,7 +29,7 @@ public class CameraShake : MonoBehaviour {
 
 		// Fits the view to the screen width: at 1280x720 the ratio is 1.78 and the size is 720 /
 		// 1.78 / 250, about 1.62.
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = (float)Screen.width / Screen.height;
 		Camera.main.orthographicSize = 720 / ratio / 250.0f; //1280+ 720p
 		// Captured after any move so shakes always return to this spot.
 		originalPos = camTransform.localPosition;

@@ -20,14 +20,14 @@ public class DeleteAndCreateInSameFrame : MonoBehaviour
 	{
 		while ( true )
 		{
-			SpawnPool pool = (SpawnPool)Instantiate( poolPrefab );
+			SpawnPool pool = Instantiate( poolPrefab );
 			
 			yield return new WaitForSeconds( 2f );
 			
 			// Destroying by name and instantiating again before the next yield means both happen
 			// in the same frame.
 			PoolManager.Pools.Destroy( pool.poolName );
-			pool = (SpawnPool)Instantiate( poolPrefab );
+			pool = Instantiate( poolPrefab );
 			
 			yield return new WaitForSeconds( 2f );
 			
