@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Jobs 1 to 15 and the slips, each on the game scene that the start builds.</summary>
+/// <summary>The game, on the scene that the start builds.</summary>
 public class GameTests
 {
     readonly Game game;

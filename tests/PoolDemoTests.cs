@@ -5,7 +5,7 @@ using PathologicalGames;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 16 to 21, each on the demo scenes that the start builds; the demos' log is read from the console.</summary>
+/// <summary>The pool demos, on the scenes that the start builds; the demos' log is read from the console.</summary>
 public class PoolDemoTests : IDisposable
 {
     readonly StringWriter log = new StringWriter();
